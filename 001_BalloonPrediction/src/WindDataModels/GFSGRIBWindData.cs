@@ -41,7 +41,7 @@ namespace Balloon_Prediction.WindDataModels
             string fileName = String.Format("gfs.t{0:d2}z.pgrb2.0p25.f{1:d3}", gfsDateAndHour.Hour, (int)Math.Round(forecastHoursOut, 0));
             string serverURL = gfsURL;
             string pageURL = gfsURL;
-            var success = await WebDownloaderAsync.DownloadHTTPFileAsync(serverURL, pageURL, 20000);
+            await WebDownloaderAsync.DownloadHTTPFileAsync(serverURL, pageURL, 20000);
 
             return windDataList;
         }

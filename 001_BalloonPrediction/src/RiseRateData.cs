@@ -1,0 +1,6 @@
+namespace Balloon_Prediction
+{
+    class RiseRateData
+    {
+    }
+}
