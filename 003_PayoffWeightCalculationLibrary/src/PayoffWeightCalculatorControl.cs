@@ -180,7 +180,7 @@ namespace PayoffWeightCalculationLibrary
         /// <summary>
         /// This pairs a display name with a weight. ToString supplies the shown text.
         /// </summary>
-        private class BalloonType
+        internal class BalloonType
         {
             public string Name { get; private set; }
             public double Weight { get; private set; }
