@@ -51,8 +51,8 @@ namespace SolteRa
                     // with exactly one newline.
                     message = timeStamp + message.Trim() + Environment.NewLine;
 
-                    if (error == true)
-                        richTextBox1.SelectionColor = Color.Red; 
+                    // Set for every message, or a status after an error would inherit its red.
+                    richTextBox1.SelectionColor = error ? Color.Red : richTextBox1.ForeColor;
                     richTextBox1.AppendText(message);
                     messageCount++;
                     
