@@ -163,6 +163,8 @@ namespace BalloonTools.Tests
                 Assert.Equal(expected, reader.ReadToEnd());
             await WebDownloaderAsync.DownloadHTTPFileAsync(HttpRoot + "flight.csv", asyncFile, 5000);
             Assert.Equal(expected, File.ReadAllText(asyncFile));
+            File.Delete(blockingFile);
+            File.Delete(asyncFile);
         }
 
         [Fact]
@@ -189,6 +191,8 @@ namespace BalloonTools.Tests
                 Assert.Equal(expected, reader.ReadToEnd());
             await WebDownloaderAsync.DownloadFTPFileAsync(FtpRoot + "flight.csv", asyncFile, 5000);
             Assert.Equal(expected, File.ReadAllText(asyncFile));
+            File.Delete(blockingFile);
+            File.Delete(asyncFile);
             Assert.Equal(new[] { "flight.csv" }, await WebDownloaderAsync.DownloadFTPDirectoryListingAsync(FtpRoot, 5000));
             string details = await WebDownloaderAsync.DownloadFTPDirectoryListingStringAsync(FtpRoot, 5000, true);
             Assert.Matches(@"^-r\S+ .* " + new FileInfo(Flight).Length + @" .* flight\.csv\r?\n$", details);
