@@ -18,7 +18,7 @@ namespace Balloon_Prediction
             double dLon = (longitude2 - longitude1) * Math.PI / 180;
             double a = Math.Pow(Math.Sin(dLat / 2), 2) +
                        Math.Cos(latitude1 * Math.PI / 180) * Math.Cos(latitude2 * Math.PI / 180) * Math.Pow(Math.Sin(dLon / 2), 2);
-            return 2 * earthRadius * Math.Asin(Math.Min(1, Math.Sqrt(a)));
+            return 2 * earthRadius * Math.Asin(Math.Sqrt(a));
         }
     }
 }
