@@ -57,7 +57,13 @@ namespace BalloonTools.Tests
                 Assert.InRange(payoff, 2390, 2440);
                 double volume = Result(results, "Helium Volume");
                 double heliumDensity = 100000 / (2077 * 293.15);
-                Assert.Equal(heliumDensity * volume * 1000, Result(results, "Helium Weight"), 0);
+                // The helium lifts by the difference of the air and helium densities; its weight
+                // is counted once.
+                double airDensity = 100000 / (287.05 * 293.15) * (1 - 0.378 * 0.4 * 23.39 / 1000);
+                double liftedVolume = (payoff + 1500) / 1000 / (airDensity - heliumDensity);
+                Assert.InRange(volume, liftedVolume * 0.99, liftedVolume * 1.01);
+                // The volume is shown to 0.01 m^3, so the weight from it is good to about 1 g.
+                Assert.Equal(heliumDensity * volume * 1000, Result(results, "Helium Weight"), 1.0);
                 Assert.Equal(2 * Math.Pow(volume * 3 / (4 * Math.PI), 1 / 3.0), Result(results, "Balloon Diameter"), 1);
                 double freeLift = (payoff - 1200) / 1000 * 9.806;
                 Assert.InRange(Result(results, "Net Force"), freeLift * 0.97, freeLift * 1.03);
@@ -71,6 +77,31 @@ namespace BalloonTools.Tests
             {
                 Assert.Equal("1000", Find<TextBox>(restarted, "pressureTextBox").Text);
                 Assert.Equal("45", Find<TextBox>(restarted, "liftPercentageTextBox").Text);
+            }
+        }
+
+        [Fact]
+        public void CalculatePayoffReportsAFieldThatIsNotANumber()
+        {
+            using (var form = Host(out var calculator))
+            {
+                Type(calculator, "pressureTextBox", "");
+                Form messageBox = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (sender, e) =>
+                {
+                    messageBox = Application.OpenForms.OfType<Form>().FirstOrDefault(open => open.Modal);
+                    if (messageBox == null)
+                        return;
+                    timer.Stop();
+                    messageBox.Close();
+                };
+                timer.Start();
+                Find<Button>(calculator, "calculatePayoffButton").PerformClick();
+                timer.Dispose();
+
+                Assert.NotNull(messageBox);
+                Assert.Equal("", Find<RichTextBox>(calculator, "resultsRichTextBox").Text);
             }
         }
 

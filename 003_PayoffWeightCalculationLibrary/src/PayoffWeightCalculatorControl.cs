@@ -112,6 +112,7 @@ namespace PayoffWeightCalculationLibrary
             {
                 payloadWeightTextBox.Text = string.Format("{0:0.0}", PWSD.TotalWeight);
             }
+            PWSD.Dispose();
         }
 
         private void balloonWeightTextBox_Enter(object sender, EventArgs e)
@@ -204,76 +205,83 @@ namespace PayoffWeightCalculationLibrary
 
             resultsRichTextBox.Clear();
 
-            //First, parse all inputs
-            double balloonWeightWhileFillingG = double.Parse(balloonWeightWhileFillingTextBox.Text);
-            double payloadWeightG = double.Parse(payloadWeightTextBox.Text);
-            double L = double.Parse(latitudeTextBox.Text);
-            double Y = double.Parse(altitudeTextBox.Text);
-            double L0 = double.Parse(liftPercentageTextBox.Text);
-
-            //Brute Force Calculate the result
-            double resultHeliumVolume = 0;
-            double resultHeliumWeight = 0;
-            double resultBalloonDiameter = 0;
-            double resultBuoyantForce = 0;
-            double resultWeightForce = 0;
-
-            double minError = double.MaxValue;
-            double payoffWeightFinal = 0;
-            //Iterate over candidate payoff weights, 
-            //and find the one most closely matching the input lift percentage
-            int payoffWeight;
-            // Candidates run in 5 g steps from half the payload up to five times the payload plus
-            // balloon. For example, payload 1000 and balloon 1200 give a start of 500 and an end
-            // below 11000, about 2100 tries. If both weights are 0 the range is empty and every
-            // result stays 0.
-            for (payoffWeight = (int) (payloadWeightG/2);
-                payoffWeight < (payloadWeightG + balloonWeightWhileFillingG)*5; payoffWeight += 5)
+            try
             {
-                double heliumVolume;
-                double heliumWeight;
-                double balloonDiameter;
-                double buoyantForce;
-                double weightForce;
-                // Each call parses all the text boxes again. Any change to how inputs are read
-                // must keep this method and CalculateLiftPercentage in step.
-                double liftPercentage = CalculateLiftPercentage(payoffWeight, out heliumVolume, out heliumWeight,
-                    out balloonDiameter, out buoyantForce, out weightForce);
-                // The strict "<" keeps the first, and so lightest, candidate when two give the
-                // same error.
-                if (Math.Abs(liftPercentage - L0) < minError)
+                //First, parse all inputs
+                double balloonWeightWhileFillingG = double.Parse(balloonWeightWhileFillingTextBox.Text);
+                double payloadWeightG = double.Parse(payloadWeightTextBox.Text);
+                double L = double.Parse(latitudeTextBox.Text);
+                double Y = double.Parse(altitudeTextBox.Text);
+                double L0 = double.Parse(liftPercentageTextBox.Text);
+
+                //Brute Force Calculate the result
+                double resultHeliumVolume = 0;
+                double resultHeliumWeight = 0;
+                double resultBalloonDiameter = 0;
+                double resultBuoyantForce = 0;
+                double resultWeightForce = 0;
+
+                double minError = double.MaxValue;
+                double payoffWeightFinal = 0;
+                //Iterate over candidate payoff weights, 
+                //and find the one most closely matching the input lift percentage
+                int payoffWeight;
+                // Candidates run in 5 g steps from half the payload up to five times the payload plus
+                // balloon. For example, payload 1000 and balloon 1200 give a start of 500 and an end
+                // below 11000, about 2100 tries. If both weights are 0 the range is empty and every
+                // result stays 0.
+                for (payoffWeight = (int) (payloadWeightG/2);
+                    payoffWeight < (payloadWeightG + balloonWeightWhileFillingG)*5; payoffWeight += 5)
                 {
-                    minError = Math.Abs(liftPercentage - L0);
-                    resultHeliumVolume = heliumVolume;
-                    resultHeliumWeight = heliumWeight;
-                    resultBalloonDiameter = balloonDiameter;
-                    resultBuoyantForce = buoyantForce;
-                    resultWeightForce = weightForce;
-                    payoffWeightFinal = payoffWeight;
+                    double heliumVolume;
+                    double heliumWeight;
+                    double balloonDiameter;
+                    double buoyantForce;
+                    double weightForce;
+                    // Each call parses all the text boxes again. Any change to how inputs are read
+                    // must keep this method and CalculateLiftPercentage in step.
+                    double liftPercentage = CalculateLiftPercentage(payoffWeight, out heliumVolume, out heliumWeight,
+                        out balloonDiameter, out buoyantForce, out weightForce);
+                    // The strict "<" keeps the first, and so lightest, candidate when two give the
+                    // same error.
+                    if (Math.Abs(liftPercentage - L0) < minError)
+                    {
+                        minError = Math.Abs(liftPercentage - L0);
+                        resultHeliumVolume = heliumVolume;
+                        resultHeliumWeight = heliumWeight;
+                        resultBalloonDiameter = balloonDiameter;
+                        resultBuoyantForce = buoyantForce;
+                        resultWeightForce = weightForce;
+                        payoffWeightFinal = payoffWeight;
+                    }
                 }
+
+                resultsRichTextBox.AppendText(string.Format("Payoff Weight:\t\t{0:0.} [g]\t\t( {1:0.00} [lb] )\r\n",
+                    payoffWeightFinal, payoffWeightFinal*0.00220462));
+                resultsRichTextBox.AppendText(String.Format("Helium Volume:\t\t{0:0.00} [m^3]\t( {1:0.00} [ft^3] )\r\n",
+                    resultHeliumVolume, resultHeliumVolume*35.3147));
+                resultsRichTextBox.AppendText(String.Format("Helium Weight:\t\t{0:0.} [g]\t\t( {1:0.00} [lb] )\r\n",
+                    resultHeliumWeight, resultHeliumWeight*0.00220462));
+                resultsRichTextBox.AppendText(String.Format("Balloon Diameter:\t{0:0.00} [m]\t\t( {1:0.00} [ft] )\r\n",
+                    resultBalloonDiameter, resultBalloonDiameter*3.28084));
+
+                double netForce = resultBuoyantForce - resultWeightForce;
+                double gravity = CalculateGravity(L, Y);
+                resultsRichTextBox.AppendText(String.Format("Net Force:\t\t{0:0.00} [N]\t( {1:0.00} [lbf] )\r\n", netForce,
+                    netForce/gravity*2.20462));
+
+                // The rise rate depends only on the lift percentage and the balloon and payload
+                // weights. Weather and the chosen candidate do not change it.
+                double riseRate = 132*Math.Pow(((L0/100.0)*(balloonWeightWhileFillingG + payloadWeightG)),
+                    0.5)/Math.Pow((((L0/100.0)*(balloonWeightWhileFillingG + payloadWeightG)) +
+                                   (balloonWeightWhileFillingG + payloadWeightG)), (1.0/3.0))/60;
+                resultsRichTextBox.AppendText(String.Format("Approx Rise Rate:\t{0:0.0} [m/s]\t( {1:0.0} [mi/hr] )",
+                    riseRate, riseRate*2.23694));
             }
-
-            resultsRichTextBox.AppendText(string.Format("Payoff Weight:\t\t{0:0.} [g]\t\t( {1:0.00} [lb] )\r\n",
-                payoffWeightFinal, payoffWeightFinal*0.00220462));
-            resultsRichTextBox.AppendText(String.Format("Helium Volume:\t\t{0:0.00} [m^3]\t( {1:0.00} [ft^3] )\r\n",
-                resultHeliumVolume, resultHeliumVolume*35.3147));
-            resultsRichTextBox.AppendText(String.Format("Helium Weight:\t\t{0:0.} [g]\t\t( {1:0.00} [lb] )\r\n",
-                resultHeliumWeight, resultHeliumWeight*0.00220462));
-            resultsRichTextBox.AppendText(String.Format("Balloon Diameter:\t{0:0.00} [m]\t\t( {1:0.00} [ft] )\r\n",
-                resultBalloonDiameter, resultBalloonDiameter*3.28084));
-
-            double netForce = resultBuoyantForce - resultWeightForce;
-            double gravity = CalculateGravity(L, Y);
-            resultsRichTextBox.AppendText(String.Format("Net Force:\t\t{0:0.00} [N]\t( {1:0.00} [lbf] )\r\n", netForce,
-                netForce/gravity*2.20462));
-
-            // The rise rate depends only on the lift percentage and the balloon and payload
-            // weights. Weather and the chosen candidate do not change it.
-            double riseRate = 132*Math.Pow(((L0/100.0)*(balloonWeightWhileFillingG + payloadWeightG)),
-                0.5)/Math.Pow((((L0/100.0)*(balloonWeightWhileFillingG + payloadWeightG)) +
-                               (balloonWeightWhileFillingG + payloadWeightG)), (1.0/3.0))/60;
-            resultsRichTextBox.AppendText(String.Format("Approx Rise Rate:\t{0:0.0} [m/s]\t( {1:0.0} [mi/hr] )",
-                riseRate, riseRate*2.23694));
+            catch (FormatException ex)
+            {
+                MessageBox.Show("Error parsing inputs: " + ex.Message);
+            }
         }
 
         private double CalculateLiftPercentage(double payoffWeight, out double outputHeliumVolume,
@@ -310,7 +318,8 @@ namespace PayoffWeightCalculationLibrary
                 heliumWeightKg = heliumMol*4.002602/1000;
             }
 
-            double total_Weight_kg = payloadWeightKg + balloonWeightWhileFillingKg + heliumWeightKg;
+            // The helium's own weight is already taken off in the buoyant force below.
+            double total_Weight_kg = payloadWeightKg + balloonWeightWhileFillingKg;
             // The ice vapour pressure at the frost point stands for the actual vapour pressure in
             // the air density below.
             double P_ldv_mb = VaporPressIce(FPT);
@@ -323,8 +332,8 @@ namespace PayoffWeightCalculationLibrary
             double b_m = HeliumRadius_m*2;
 
             double NetForce_N = BuoyantForce_N - WeightForce_N;
-            // The force includes the helium's weight, but the divisor counts only balloon and
-            // payload. The percentage is the net lift relative to the hardware weight.
+            // The divisor counts only balloon and payload. The percentage is the net lift relative
+            // to the hardware weight.
             double L_preCorrection = (NetForce_N/((balloonWeightWhileFillingKg + payloadWeightKg)*g))*100;
             double L0 = L_preCorrection;
 
@@ -356,10 +365,9 @@ namespace PayoffWeightCalculationLibrary
         {
             double Surface_P_ldv = VaporPressLiquid(surfaceFPT);
             double D_air_surface = MoistAirDensity(surfacePressure, surfaceTemperature, Surface_P_ldv);
-            double D_he_surface = GasDensity(surfacePressure, R_He, surfaceTemperature);
-            // This is the same as PayoffWeightToHeliumVolume, but the helium mass is added to the
-            // mass to lift.
-            double heliumVolumeM3 = (payoffWeightKg + balloonWeightKg + heliumWeightKg)/(D_air_surface - D_he_surface);
+            // Unlike PayoffWeightToHeliumVolume, the helium mass is added to the mass to lift, so
+            // the air's whole density lifts it.
+            double heliumVolumeM3 = (payoffWeightKg + balloonWeightKg + heliumWeightKg)/D_air_surface;
             return heliumVolumeM3;
         }
 
@@ -484,6 +492,7 @@ namespace PayoffWeightCalculationLibrary
             {
                 balloonWeightWhileFillingTextBox.Text = string.Format("{0:0.0}", BWSD.TotalWeight);
             }
+            BWSD.Dispose();
         }
 
         #region Windows Form Control Designer Generated Code
