@@ -197,5 +197,18 @@ namespace BalloonTools.Tests
             string details = await WebDownloaderAsync.DownloadFTPDirectoryListingStringAsync(FtpRoot, 5000, true);
             Assert.Matches(@"^-r\S+ .* " + new FileInfo(Flight).Length + @" .* flight\.csv\r?\n$", details);
         }
+
+        [Fact]
+        public async Task AsyncFtpDownloadTimesOutWhenTheServerNeverAnswers()
+        {
+            // Connections wait in the listener's backlog and never get the server's greeting.
+            var silentServer = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            silentServer.Start();
+            string url = "ftp://127.0.0.1:" + ((IPEndPoint)silentServer.LocalEndpoint).Port + "/flight.csv";
+            Task<string> download = WebDownloaderAsync.DownloadFTPStringAsync(url, 500);
+            Assert.Same(download, await Task.WhenAny(download, Task.Delay(10000)));
+            await Assert.ThrowsAsync<WebException>(() => download);
+            silentServer.Stop();
+        }
     }
 }

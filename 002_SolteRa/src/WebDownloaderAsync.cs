@@ -63,11 +63,12 @@ namespace SolteRa
             {
                 throw new Exception("Invalid http response status code: " + response.StatusCode);
             }
-            // File.Create overwrites an existing file. If the copy throws, the file is left open
-            // and partly written.
-            var fileOutputStream = File.Create(filename);
-            await response.Content.CopyToAsync(fileOutputStream);
-            fileOutputStream.Close();
+            // File.Create overwrites an existing file. If the copy throws, the file is left partly
+            // written.
+            using (var fileOutputStream = File.Create(filename))
+            {
+                await response.Content.CopyToAsync(fileOutputStream);
+            }
         }
         public static async Task<string> DownloadFTPStringAsync(string url, int timeoutMS)
         {
@@ -77,18 +78,18 @@ namespace SolteRa
             // FtpWebRequest.Timeout takes milliseconds; -1 means infinite, and other negative
             // values throw.
             ftpWebRequest.Timeout = timeoutMS;
-            var resp = await ftpWebRequest.GetResponseAsync();
-            StreamReader reader = new StreamReader(resp.GetResponseStream());
-            string ret = await reader.ReadToEndAsync();
-            reader.Close();
-            return ret;
+            var resp = await GetFTPResponseAsync(ftpWebRequest, timeoutMS);
+            using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
+            {
+                return await reader.ReadToEndAsync();
+            }
         }
         public static async Task<Stream> DownloadFTPStreamAsync(string url, int timeoutMS)
         {
             FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(url);
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            var resp = await ftpWebRequest.GetResponseAsync();
+            var resp = await GetFTPResponseAsync(ftpWebRequest, timeoutMS);
             // The caller owns the returned stream; closing it releases the FTP response.
             return resp.GetResponseStream();
         }
@@ -97,12 +98,24 @@ namespace SolteRa
             FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(url);
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            var resp = await ftpWebRequest.GetResponseAsync();
-            FileStream respWriter = File.Create(filename);
-            Stream respStream = resp.GetResponseStream();
-            await respStream.CopyToAsync(respWriter);
-            respWriter.Close();
-            respStream.Close();
+            using (var resp = await GetFTPResponseAsync(ftpWebRequest, timeoutMS))
+            using (FileStream respWriter = File.Create(filename))
+            using (Stream respStream = resp.GetResponseStream())
+            {
+                await respStream.CopyToAsync(respWriter);
+            }
+        }
+        /// <summary>
+        /// FtpWebRequest.Timeout holds only for synchronous calls, so the request is aborted when
+        /// the response has not come within timeoutMS (-1 waits without end).
+        /// </summary>
+        private static async Task<WebResponse> GetFTPResponseAsync(FtpWebRequest ftpWebRequest, int timeoutMS)
+        {
+            using (CancellationTokenSource cancellationTokenSource = new CancellationTokenSource(timeoutMS))
+            using (cancellationTokenSource.Token.Register(ftpWebRequest.Abort))
+            {
+                return await ftpWebRequest.GetResponseAsync();
+            }
         }
         public static async Task<string> DownloadFTPDirectoryListingStringAsync(string url, int timeoutMS, bool useListDetails = false)
         {
@@ -120,11 +133,11 @@ namespace SolteRa
             ftpWebRequest.Credentials = new NetworkCredential();
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            var resp = await ftpWebRequest.GetResponseAsync();
-            StreamReader reader = new StreamReader(resp.GetResponseStream());
-            string ret = await reader.ReadToEndAsync();
-            reader.Close();
-            return ret;
+            var resp = await GetFTPResponseAsync(ftpWebRequest, timeoutMS);
+            using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
+            {
+                return await reader.ReadToEndAsync();
+            }
         }
         public static async Task<List<string>> DownloadFTPDirectoryListingAsync(string url, int timeoutMS, bool useListDetauls = false)
         {
