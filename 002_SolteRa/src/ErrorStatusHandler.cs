@@ -266,10 +266,12 @@ namespace SolteRa
         {
             if (logWriter != null)
             {
-                // The flag is cleared first so that ReportMessage stops writing before the writer
-                // closes.
-                logInitialized = false;
-                logWriter.Close();         
+                // Taken like ReportMessage takes it, so a message being written is finished first.
+                lock (logLockObj)
+                {
+                    logInitialized = false;
+                    logWriter.Close();
+                }
             }
         }
     }

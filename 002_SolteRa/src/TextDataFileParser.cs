@@ -274,6 +274,9 @@ namespace SolteRa
                 }
                 else
                     currentLine.Append(c);
+                // The first line has no line break before it, so the start of the file ends it.
+                if (reader.BaseStream.Position == 0 && currentLine.Length > 0)
+                    lastLines.Add(new string(currentLine.ToString().Reverse().ToArray()));
             }
 
             string[] referenceFields = lastLines[2].Split(fieldDelimiters, fieldSplitOptions);

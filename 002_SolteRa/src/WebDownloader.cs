@@ -19,12 +19,11 @@ namespace SolteRa
             // In milliseconds; it covers getting the response but not the later reads from the
             // stream.
             httpWebRequest.Timeout = timeoutMS;
-            // The response is released only when the reader is closed. An exception here leaves it
-            // open.
-            StreamReader reader = new StreamReader(httpWebRequest.GetResponse().GetResponseStream());
-            String ret = reader.ReadToEnd();
-            reader.Close();
-            return ret;
+            // The response is released when the reader is closed, also when the read throws.
+            using (StreamReader reader = new StreamReader(httpWebRequest.GetResponse().GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
         }
         public static Stream DownloadHTTPStream(string url, int timeoutMS)
         {
@@ -39,35 +38,35 @@ namespace SolteRa
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Proxy = null;
             httpWebRequest.Timeout = timeoutMS;
-            var resp = httpWebRequest.GetResponse();
             // An existing file is overwritten, and a failed copy leaves a partial file.
-            FileStream fileOutputStream = File.Create(filename);
-            Stream respStream = resp.GetResponseStream();
-            respStream.CopyTo(fileOutputStream);
-            fileOutputStream.Close();
-            respStream.Close();
+            using (var resp = httpWebRequest.GetResponse())
+            using (FileStream fileOutputStream = File.Create(filename))
+            using (Stream respStream = resp.GetResponseStream())
+            {
+                respStream.CopyTo(fileOutputStream);
+            }
         }
         public static String DownloadFTPString(string url, int timeoutMS)
         {
             FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(url);
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            StreamReader reader = new StreamReader(ftpWebRequest.GetResponse().GetResponseStream());
-            String ret = reader.ReadToEnd();
-            reader.Close();
-            return ret;
+            using (StreamReader reader = new StreamReader(ftpWebRequest.GetResponse().GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
         }
         public static void DownloadFTPFile(string url, string filename, int timeoutMS)
         {
             FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(url);
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            var resp = ftpWebRequest.GetResponse();
-            FileStream respWriter = File.Create(filename);
-            Stream respStream = resp.GetResponseStream();
-            respStream.CopyTo(respWriter);
-            respWriter.Close();
-            respStream.Close();
+            using (var resp = ftpWebRequest.GetResponse())
+            using (FileStream respWriter = File.Create(filename))
+            using (Stream respStream = resp.GetResponseStream())
+            {
+                respStream.CopyTo(respWriter);
+            }
         }
         public static String DownloadFTPDirectoryListingString(string url, int timeoutMS, bool useListDetails = false)
         {
@@ -84,10 +83,10 @@ namespace SolteRa
             ftpWebRequest.Credentials = new NetworkCredential();
             ftpWebRequest.Proxy = null;
             ftpWebRequest.Timeout = timeoutMS;
-            StreamReader reader = new StreamReader(ftpWebRequest.GetResponse().GetResponseStream());
-            String ret = reader.ReadToEnd();
-            reader.Close();
-            return ret;
+            using (StreamReader reader = new StreamReader(ftpWebRequest.GetResponse().GetResponseStream()))
+            {
+                return reader.ReadToEnd();
+            }
         }
     }
 }
