@@ -51,33 +51,31 @@ namespace Balloon_Prediction.WindDataModels
             // altitude rather than the requested one.
             if (lowAltList.Count() == 0)
             {
-                lowWind = hiAltList.ElementAt(0);
-                return lowWind;
+                return hiAltList.ElementAt(0);
             }
 
             if (hiAltList.Count() == 0)
             {
-                hiWind = lowAltList.ElementAt(lowAltList.Count() - 1);
-                return hiWind;
+                return lowAltList.ElementAt(lowAltList.Count() - 1);
             }
 
             lowWind = lowAltList.ElementAt(lowAltList.Count() - 1);
             hiWind = hiAltList.ElementAt(0);
             //interpolate
             double interpSpeed = lowWind.WindSpeed + (altitude - lowWind.Altitude) * (hiWind.WindSpeed - lowWind.WindSpeed) / (hiWind.Altitude - lowWind.Altitude);
-            double uSinTheta = Math.Sin(Math.PI / 180 * lowWind.WindDirection);
-            double vSinTheta = Math.Sin(Math.PI / 180 * hiWind.WindDirection);
+            double lowSinTheta = Math.Sin(Math.PI / 180 * lowWind.WindDirection);
+            double hiSinTheta = Math.Sin(Math.PI / 180 * hiWind.WindDirection);
 
-            double uCosTheta = Math.Cos(Math.PI / 180 * lowWind.WindDirection);
-            double vCosTheta = Math.Cos(Math.PI / 180 * hiWind.WindDirection);
+            double lowCosTheta = Math.Cos(Math.PI / 180 * lowWind.WindDirection);
+            double hiCosTheta = Math.Cos(Math.PI / 180 * hiWind.WindDirection);
 
             // Direction is interpolated through its sine and cosine so that it does not pass the
             // long way round. Going from 350° to 10°, the midpoint comes out as 0°, not 180°.
-            double interpVSinTheta = uSinTheta + (altitude - lowWind.Altitude) * (vSinTheta - uSinTheta) / (hiWind.Altitude - lowWind.Altitude);
-            double interpVCosTheta = uCosTheta + (altitude - lowWind.Altitude) * (vCosTheta - uCosTheta) / (hiWind.Altitude - lowWind.Altitude);
+            double interpSinTheta = lowSinTheta + (altitude - lowWind.Altitude) * (hiSinTheta - lowSinTheta) / (hiWind.Altitude - lowWind.Altitude);
+            double interpCosTheta = lowCosTheta + (altitude - lowWind.Altitude) * (hiCosTheta - lowCosTheta) / (hiWind.Altitude - lowWind.Altitude);
 
             // Atan2 returns a value from -180 to 180, so a point may hold a negative direction.
-            double interpDir = (180 / Math.PI) * Math.Atan2(interpVSinTheta, interpVCosTheta);
+            double interpDir = (180 / Math.PI) * Math.Atan2(interpSinTheta, interpCosTheta);
 
             return new WindDataPoint(altitude, interpDir, interpSpeed);
 
