@@ -39,9 +39,7 @@ namespace Balloon_Prediction.WindDataModels
             string dateStr = String.Format("gfs.{0:d4}{1:d2}{2:d2}", gfsDateAndHour.Year, gfsDateAndHour.Month, gfsDateAndHour.Day);
             string hourStr = String.Format("{0:d2}", gfsDateAndHour.Hour);
             string fileName = String.Format("gfs.t{0:d2}z.pgrb2.0p25.f{1:d3}", gfsDateAndHour.Hour, (int)Math.Round(forecastHoursOut, 0));
-            string serverURL = gfsURL;
-            string pageURL = gfsURL;
-            await WebDownloaderAsync.DownloadHTTPFileAsync(serverURL, pageURL, 20000);
+            await WebDownloaderAsync.DownloadHTTPFileAsync(gfsURL, gfsURL, 20000);
 
             return windDataList;
         }
@@ -73,7 +71,7 @@ namespace Balloon_Prediction.WindDataModels
         {
             this.setProgressDelegate = setProgressDelegate;
             this.setStatus = setStatus;
-            setProgressDelegate((int)10);
+            setProgressDelegate(10);
 
             if (predictionDateTime.Kind != DateTimeKind.Utc)
                 throw new Exception("UTC date/time required for GFS retrieval");
@@ -83,9 +81,9 @@ namespace Balloon_Prediction.WindDataModels
             DateTime gfsDateAndHour = GetClosestPrecedingGFSDateAndHour(predictionDateTime);
             if (predictionDateTime.CompareTo(currentDateTime) > 0)
             {
-                DateTime closestPrecedeingDataTime = GetClosestPrecedingGFSDateAndHour(currentDateTime);
+                DateTime closestPrecedingDataTime = GetClosestPrecedingGFSDateAndHour(currentDateTime);
                 //Check if 384 hours out
-                double hours = (predictionDateTime - closestPrecedeingDataTime).TotalHours;
+                double hours = (predictionDateTime - closestPrecedingDataTime).TotalHours;
                 // The 384-hour limit is measured from the newest run that can exist now, not from
                 // the run chosen for the launch time.
                 if (hours > 384)

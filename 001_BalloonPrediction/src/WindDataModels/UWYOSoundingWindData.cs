@@ -116,7 +116,7 @@ namespace Balloon_Prediction.WindDataModels
                 double closestSiteDistance = double.MaxValue;
                 for (int i = 0; i < SoundingSiteDataList.Count; i++)
                 {
-                    double distBetween = ExtraCalculations .DistanceBetweenLatLonPoints(  latitude, longitude, SoundingSiteDataList[i].Latitude, SoundingSiteDataList[i].Longitude);
+                    double distBetween = ExtraCalculations.DistanceBetweenLatLonPoints(latitude, longitude, SoundingSiteDataList[i].Latitude, SoundingSiteDataList[i].Longitude);
                     if (distBetween < closestSiteDistance)
                     {
                         closestSiteDistance = distBetween;
@@ -162,8 +162,7 @@ namespace Balloon_Prediction.WindDataModels
             if (predictionDateTime.Hour >= 12)
                 uwyoHour = 12;
             
-            string requestString = "";
-            requestString = BuildSoundingRequest(predictionDateTime, uwyoHour, ClosestSite.ID);
+            string requestString = BuildSoundingRequest(predictionDateTime, uwyoHour, ClosestSite.ID);
 
             setProgressDelegate.Invoke(20);
             setStatus.Invoke( "Retrieving UWYO NWS sounding data");
