@@ -139,9 +139,9 @@ namespace SolteRa
                 return await reader.ReadToEndAsync();
             }
         }
-        public static async Task<List<string>> DownloadFTPDirectoryListingAsync(string url, int timeoutMS, bool useListDetauls = false)
+        public static async Task<List<string>> DownloadFTPDirectoryListingAsync(string url, int timeoutMS, bool useListDetails = false)
         {
-            var list = await DownloadFTPDirectoryListingStringAsync(url, timeoutMS, useListDetauls);
+            var list = await DownloadFTPDirectoryListingStringAsync(url, timeoutMS, useListDetails);
             // Handles CRLF, CR and LF line endings alike, and drops blank lines; an empty listing
             // gives an empty list.
             return list.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
