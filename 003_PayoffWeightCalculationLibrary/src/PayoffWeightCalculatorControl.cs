@@ -334,8 +334,7 @@ namespace PayoffWeightCalculationLibrary
             double NetForce_N = BuoyantForce_N - WeightForce_N;
             // The divisor counts only balloon and payload. The percentage is the net lift relative
             // to the hardware weight.
-            double L_preCorrection = (NetForce_N/((balloonWeightWhileFillingKg + payloadWeightKg)*g))*100;
-            double L0 = L_preCorrection;
+            double L0 = (NetForce_N/((balloonWeightWhileFillingKg + payloadWeightKg)*g))*100;
 
             outputHeliumVolume = heliumVolumeM3;
             // The helium weight is returned in grams, to match the other weights shown to the
